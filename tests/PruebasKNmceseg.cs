@@ -39,11 +39,12 @@ namespace KNmcesegBD.Tests
             return objKNmceseg.ProgramLogin(new object[] { pStUsuario, "clave" }, out pDataOUT, out pStError);
         }
 
-        private void Ingresar()
+        private object[] Ingresar()
         {
             object objDatos;
             string stError;
             Assert.Equal(0, Ingresar("ana", out objDatos, out stError));
+            return (object[])objDatos;
         }
 
         private void Reiniciar()
@@ -56,10 +57,7 @@ namespace KNmcesegBD.Tests
         [Fact]
         public void ProgramLogin_Ingresa()
         {
-            object objDatos;
-            string stError;
-            Assert.Equal(0, Ingresar("ana", out objDatos, out stError));
-            Assert.Equal(new object[] { "ana" }, (object[])objDatos);
+            Assert.Equal(new object[] { "ana" }, Ingresar());
         }
 
         [Fact]
