@@ -21,7 +21,7 @@ namespace KNmcesegServer
         public static ServiceHost Abrir(int pInPuerto)
         {
             ServiceHost host = new ServiceHost(typeof(ServidorKNmceseg));
-            host.AddServiceEndpoint(typeof(INmcesegService), new NetTcpBinding(SecurityMode.None),
+            host.AddServiceEndpoint(typeof(INmcesegService), new NetTcpBinding(SecurityMode.Transport),
                                     "net.tcp://localhost:" + pInPuerto + "/KNmcesegWCF");
             host.Open();
             return host;
