@@ -223,7 +223,7 @@ namespace KNmcesegBD
 
             catch (TimeoutException t)
             {
-                throw new COMException(t.GetType().FullName + Message);
+                throw new COMException(t.GetType().FullName + MensajeInactividad);
             }
 
             catch (Exception e)
@@ -252,7 +252,7 @@ namespace KNmcesegBD
 
             catch (TimeoutException t)
             {
-                throw new COMException(t.GetType().FullName + Message);
+                throw new COMException(t.GetType().FullName + MensajeInactividad);
             }
 
             catch (Exception e)
@@ -283,7 +283,7 @@ namespace KNmcesegBD
 
             catch (TimeoutException t)
             {
-                throw new COMException(t.GetType().FullName + Message);
+                throw new COMException(t.GetType().FullName + MensajeInactividad);
             }
 
             catch (Exception e)
@@ -316,7 +316,7 @@ namespace KNmcesegBD
 
             catch (TimeoutException t)
             {
-                throw new COMException(t.GetType().FullName + Message);
+                throw new COMException(t.GetType().FullName + MensajeInactividad);
             }
 
             catch (Exception e)
@@ -348,7 +348,7 @@ namespace KNmcesegBD
 
             catch (TimeoutException t)
             {
-                throw new COMException(t.GetType().FullName + Message);
+                throw new COMException(t.GetType().FullName + MensajeInactividad);
             }
 
             catch (Exception e)
@@ -423,12 +423,12 @@ namespace KNmcesegBD
 
             catch (CommunicationException c)
             {
-                throw new COMException(c.GetType().FullName + Message);
+                throw new COMException(c.GetType().FullName + MensajeInactividad);
             }
 
             catch (TimeoutException t)
             {
-                throw new COMException(t.GetType().FullName + Message);
+                throw new COMException(t.GetType().FullName + MensajeInactividad);
             }
 
             catch (Exception e)
@@ -451,12 +451,12 @@ namespace KNmcesegBD
 
             catch (CommunicationException c)
             {
-                throw new COMException(c.GetType().FullName + "  " + Message);
+                throw new COMException(c.GetType().FullName + "  " + MensajeInactividad);
             }
 
             catch (TimeoutException t)
             {
-                throw new COMException(t.GetType().FullName + "  " + Message);
+                throw new COMException(t.GetType().FullName + "  " + MensajeInactividad);
             }
 
             catch (Exception e)
@@ -479,12 +479,12 @@ namespace KNmcesegBD
 
             catch (CommunicationException c)
             {
-                throw new COMException(c.GetType().FullName + "  " + Message);
+                throw new COMException(c.GetType().FullName + "  " + MensajeInactividad);
             }
 
             catch (TimeoutException t)
             {
-                throw new COMException(t.GetType().FullName + "  " + Message);
+                throw new COMException(t.GetType().FullName + "  " + MensajeInactividad);
             }
 
             catch (Exception e)
@@ -511,12 +511,12 @@ namespace KNmcesegBD
 
             catch (CommunicationException c)
             {
-                throw new COMException(c.GetType().FullName + "  " + Message);
+                throw new COMException(c.GetType().FullName + "  " + MensajeInactividad);
             }
 
             catch (TimeoutException t)
             {
-                throw new COMException(t.GetType().FullName + "  " + Message);
+                throw new COMException(t.GetType().FullName + "  " + MensajeInactividad);
             }
 
             catch (Exception e)
@@ -541,12 +541,12 @@ namespace KNmcesegBD
 
             catch (CommunicationException c)
             {
-                throw new COMException(c.GetType().FullName + "  " + Message);
+                throw new COMException(c.GetType().FullName + "  " + MensajeInactividad);
             }
 
             catch (TimeoutException t)
             {
-                throw new COMException(t.GetType().FullName + "  " + Message);
+                throw new COMException(t.GetType().FullName + "  " + MensajeInactividad);
             }
 
             catch (Exception e)
@@ -570,12 +570,12 @@ namespace KNmcesegBD
 
             catch (CommunicationException c)
             {
-                throw new COMException(c.GetType().FullName + "  " + Message);
+                throw new COMException(c.GetType().FullName + "  " + MensajeInactividad);
             }
 
             catch (TimeoutException t)
             {
-                throw new COMException(t.GetType().FullName + "  " + Message);
+                throw new COMException(t.GetType().FullName + "  " + MensajeInactividad);
             }
 
             catch (Exception e)
@@ -631,7 +631,7 @@ namespace KNmcesegBD
         }
 
         #region Metodos Privados
-        private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private string MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         private void InicializaServer()
         {
