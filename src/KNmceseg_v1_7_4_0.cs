@@ -58,8 +58,8 @@ namespace KNmcesegBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_servidor;
+        private string g_servicio;
 
 
         #region AppServer
@@ -635,7 +635,7 @@ namespace KNmcesegBD
 
         private void InicializaServer()
         {
-            this.Set_Appserver(g_valueA, g_valueB);
+            this.Set_Appserver(g_servidor, g_servicio);
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
@@ -646,8 +646,8 @@ namespace KNmcesegBD
         #region Interfaz IKNmceseg
         public void Set_Appserver(string valueA, string valueB)
 		{
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = valueA;
+            g_servicio = valueB;
 			com = new ServiceWrapper<ServiceReference.INmcesegService>(valueA, valueB).Channel;	// Agregado 10/03/2015
 
         }

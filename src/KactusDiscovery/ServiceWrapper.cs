@@ -8,12 +8,12 @@ namespace KactusDiscovery
     public class ServiceWrapper<T>
     {
         /// <summary>
-        /// valueA: servidor y puerto (host:puerto); valueB: nombre del servicio.
+        /// servidor: host:puerto; servicio: nombre del servicio.
         /// </summary>
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string servidor, string servicio)
         {
             ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport),
-                                                              new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+                                                              new EndpointAddress("net.tcp://" + servidor + "/" + servicio));
             Channel = factory.CreateChannel();
         }
 
