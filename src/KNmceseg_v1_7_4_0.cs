@@ -530,8 +530,7 @@ namespace KNmcesegBD
             try
             {
                 object[] arrRMT = (object[])pDataIN;
-                int i = com.GenerarRMT(arrRMT);
-                return i;
+                return com.GenerarRMT(arrRMT);
             }
 
             catch (FaultException f)
